@@ -165,16 +165,18 @@ namespace Csgl.Popup.Tests
                 var first = new List<object>();
                 var second = new List<object>();
                 PopupMsg.ClickPopupDelegate handler = obj => first.Add(obj);
+                PopupMsg.ClickPopupDelegate handler2 = obj => second.Add(obj);
                 popup.ClickPopup += handler;
-                popup.ClickPopup += obj => second.Add(obj);
+                popup.ClickPopup += handler2;
 
                 popup.FireClickPopup("a");
                 popup.ClickPopup -= handler;
                 popup.FireClickPopup("b");
+                popup.ClickPopup -= handler2;
+                popup.FireClickPopup("c");
 
                 Assert.Equal(new object[] { "a" }, first);
                 Assert.Equal(new object[] { "a", "b" }, second);
-                new PopupMsg().FireClickPopup("none");
             }
         }
 
