@@ -396,6 +396,7 @@ namespace Csgl.Popup
             // The right edge stays fixed; the width grows as the pointer moves left.
             Size = new Size(WorkingArea.Right - screen_p.X + mouse_diff_x, Size.Height);
             Location = new Point(WorkingArea.Right - Size.Width - 1, Location.Y);
+            RefreshRect();
             this.ResumeLayout();
             this.Invalidate();
         }
@@ -406,6 +407,7 @@ namespace Csgl.Popup
             // The bottom edge stays fixed; the height grows as the pointer moves up.
             Size = new Size(Size.Width, WorkingArea.Bottom - screen_p.Y + mouse_diff_y);
             Location = new Point(Location.X, WorkingArea.Bottom - Size.Height - 1);
+            RefreshRect();
             this.ResumeLayout();
             this.Invalidate();
         }

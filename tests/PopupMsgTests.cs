@@ -124,6 +124,8 @@ namespace Csgl.Popup.Tests
             var props = new SavedProps();
             using (var popup = Shown(props))
             {
+                var msg = new Msg("two", 100);
+                popup.AddMsg(msg);
                 int width = popup.Width, right = popup.Right, x = popup.Left + 5, y = popup.Top + 30;
                 popup.HookMove(x, y);
                 Assert.Equal(Cursors.SizeWE, popup.Cursor);
@@ -131,6 +133,8 @@ namespace Csgl.Popup.Tests
                 popup.HookMove(x - 50, y);
                 Assert.True(popup.Width > width);
                 Assert.Equal(right, popup.Right);
+                // The pointer, now left of the old edge, still hovers the panel.
+                Assert.False(Pump(() => msg.livetime < 100, 400));
 
                 popup.HookUp(x - 50, y);
                 Assert.Equal(popup.Width, props.Width);
@@ -143,6 +147,8 @@ namespace Csgl.Popup.Tests
             var props = new SavedProps();
             using (var popup = Shown(props))
             {
+                var msg = new Msg("two", 100);
+                popup.AddMsg(msg);
                 int height = popup.Height, x = popup.Left + popup.Width / 2, y = popup.Top + 5;
                 int browser_space = height - popup.Controls.OfType<WebBrowser>().Single().Height;
                 popup.HookMove(x, y);
@@ -151,6 +157,7 @@ namespace Csgl.Popup.Tests
                 popup.HookMove(x, y - 40);
                 int dragged = popup.Height;
                 Assert.True(dragged > height);
+                Assert.False(Pump(() => msg.livetime < 100, 400));
 
                 popup.HookUp(x, y - 40);
                 Assert.Equal(dragged - browser_space, props.Height);
