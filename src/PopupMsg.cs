@@ -77,40 +77,10 @@ namespace Csgl.Popup
         #region ClickPopup()
         public delegate void ClickPopupDelegate(object obj);
 
-        private ClickPopupDelegate ClickPopupEvent;
-        public event ClickPopupDelegate ClickPopup
-        {
-            add
-            {
-                // Lock-free subscribe: retries until no other thread replaced the delegate between
-                // the read and the swap.
-                ClickPopupDelegate prev = ClickPopupEvent;
-                ClickPopupDelegate event_;
-                do
-                {
-                    event_ = prev;
-                    var event_2 = (ClickPopupDelegate)Delegate.Combine(event_, value);
-                    prev = System.Threading.Interlocked
-                        .CompareExchange(ref ClickPopupEvent, event_2, event_);
-                } while (prev != event_);
-            }
-            remove
-            {
-                // Same retry loop as add, removing the handler instead.
-                ClickPopupDelegate prev = ClickPopupEvent;
-                ClickPopupDelegate event_;
-                do
-                {
-                    event_ = prev;
-                    ClickPopupDelegate event_2 = (ClickPopupDelegate)Delegate.Remove(event_, value);
-                    prev = System.Threading.Interlocked
-                        .CompareExchange(ref ClickPopupEvent, event_2, event_);
-                } while (prev != event_);
-            }
-        }
+        public event ClickPopupDelegate ClickPopup;
         public void FireClickPopup(object obj)
         {
-            ClickPopupEvent.On(()=>{ ClickPopupEvent(obj); });
+            ClickPopup.On(()=>{ ClickPopup(obj); });
         }
         #endregion ClickpopupEvent()
 
