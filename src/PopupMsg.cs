@@ -151,16 +151,16 @@ namespace Csgl.Popup
                 mouseOverForm.Else(() =>
                 {
                     list.ForEach(x => { x.livetime -= SpeedLifeTime; });
-                    var list2 = list.Where(x => x.livetime <= 0).ToList();
+                    var expired = list.Where(x => x.livetime <= 0).ToList();
                     // When every message has expired the panel fades out with its contents intact;
                     // only a partial expiry redraws the list.
-                    if (list.Count == list2.Count)
+                    if (list.Count == expired.Count)
                     {
                         status = Status.Hiding;
                     }
-                    else if (list2.Count > 0)
+                    else if (expired.Count > 0)
                     {
-                        list2.ForEach(x => list.Remove(x));
+                        expired.ForEach(x => list.Remove(x));
                         FillMsg();
                     }
                 });
