@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Csgl;
 using Csgl.Classes;
 using Csgl.Ext;
-using WK = System.Windows.Forms.Keys;
 
 namespace Csgl.Popup
 {
@@ -250,7 +249,7 @@ namespace Csgl.Popup
             // The 30 pixels leave room for the close button to the right of the header text.
             CreatePanelHeader(this.Width - SizeLineWidth - 30);
 
-            int y_gp = lblHeader.Size.Height + lblHeader.Location.Y + SizeEmptySpace; ;
+            int y_gp = lblHeader.Size.Height + lblHeader.Location.Y + SizeEmptySpace;
 
             CreateWebBrowser(y_gp);
 
